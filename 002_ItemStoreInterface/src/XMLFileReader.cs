@@ -1,0 +1,39 @@
+using UnityEngine;
+using System;
+
+public class XMLFileReader : MonoBehaviour
+{
+	public XMLFileReader ()
+	{
+	}
+	
+	/// <summary>
+	/// A missing resource gives a null string to the parser.
+	/// </summary>
+	public XMLNode GetXMLFromFile(string _fileName)
+	{
+		string fileContent = LoadFile(_fileName);
+		XMLNode rootNode = XMLParser.Parse(fileContent);
+		return rootNode;
+	}
+	
+	public XMLNode GetXMLFromTextAsset(TextAsset _asset)
+	{
+		string fileContent = _asset.text;
+		XMLNode rootNode = XMLParser.Parse( fileContent );
+		return rootNode;
+	}
+	
+    private string LoadFile(string _fileName)
+	{
+        TextAsset asset = (TextAsset)Resources.Load(_fileName);
+		if(asset == null)
+		{
+			MonoBehaviour.print( "warning, asset not found: " + _fileName );
+			return null;
+		}
+		String fileContent = asset.text;
+        return fileContent;
+	}
+	
+}
