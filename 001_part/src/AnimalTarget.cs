@@ -1,20 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum AnimalTargetType
-{
-    Pose,
-    Food,
-    Drink,
-    Sleep,
-    Day,
-    Clean,
-    Dirt,
-    Outdoor,
-	Play,
-	Door
-}
-
 /// <summary>
 /// A spot inside an animal box that animals walk to and items are dropped on; fill counts uses and
 /// picks the animation clip.
@@ -217,7 +203,7 @@ public class AnimalTarget : TargetObject
         }
         case AnimalTargetType.Drink:
         {
-            SoundPlayer.ESound sound    = notAdult ? SoundPlayer.ESound.Drink_Kid : SoundPlayer.ESound.Drink;
+            SoundPlayer.ESound sound    = notAdult ? SoundPlayer.ESound.Drink_Kid : SoundPlayer.ESound.Water;
             SoundPlayer.Instance.Play(sound, pos);
             break;
         }

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// True when every animal of the listed types is healed, of unknown illness, or at checked health
-/// or above.
+/// True when every animal of the listed types is healed, not ill, or at checked health or above.
 /// </summary>
 public class ConditionHealedAllAnimals : QuestCondition {
 	public AnimalType[] types;
@@ -19,7 +18,7 @@ public class ConditionHealedAllAnimals : QuestCondition {
 				if (props.properties.animalType == types[i]) {
 					numAnimals++;
 					if (props.illness == AnimalIllness.Healed ||
-						props.illness == AnimalIllness.Unknown ||
+						props.illness == AnimalIllness.None ||
 						props.properties.health >= Properties.healthChecked) {
 						numHealed++;
 					}

@@ -86,7 +86,7 @@ public class DecorationPopup : MonoBehaviour
 		}
 		else
 		{
-			buyButton.SetState(ButtonState.Normal);
+			buyButton.SetState(ButtonState.Idle);
 		}
 	}
 	

@@ -291,7 +291,7 @@ public class Item : MonoBehaviour, IFocusHandler {
 				lastItemState == ItemState.ShelfItem) {
 				SoundPlayer.Instance.Play(SoundPlayer.ESound.ItemDrag3D);
 			} else {
-				SoundPlayer.Instance.Play(SoundPlayer.ESound.ItemDrag);
+				SoundPlayer.Instance.Play(SoundPlayer.ESound.InventoryDrag);
 			}
 			
 			Vector2 fingerPos = Utils.GetFingerPos();
@@ -360,7 +360,7 @@ public class Item : MonoBehaviour, IFocusHandler {
 			break;
 		case DropZoneType.Inventory:
 			SetItemState(ItemState.InventoryItem);
-			SoundPlayer.Instance.Play(SoundPlayer.ESound.ItemDrag);
+			SoundPlayer.Instance.Play(SoundPlayer.ESound.InventoryDrag);
 			break;
 		case DropZoneType.Shelf:
 			// Shelves take only their allowed target types; others go back and play the wrong
@@ -369,7 +369,7 @@ public class Item : MonoBehaviour, IFocusHandler {
 				SetItemState(ItemState.ShelfItem);
 				// Waste dropped on an allowed shelf counts toward the bin achievement.
 				if (template.targetType == AnimalTargetType.Dirt) {
-					SoundPlayer.Instance.Play(SoundPlayer.ESound.ItemDrop, _dropZone.transform.position);
+					SoundPlayer.Instance.Play(SoundPlayer.ESound.InventoryDrop, _dropZone.transform.position);
 					Game.GetSaveData().achievementData.numPutWasteToBin++;
 				} else {
 					SoundPlayer.Instance.Play(SoundPlayer.ESound.ItemDrag3D);
@@ -377,7 +377,7 @@ public class Item : MonoBehaviour, IFocusHandler {
 			} else {
 				SetItemState(lastItemState);
 				Debug.Log("going back to last item state: " + lastItemState);
-				SoundPlayer.Instance.Play(SoundPlayer.ESound.ItemDragWrong);
+				SoundPlayer.Instance.Play(SoundPlayer.ESound.InventoryDropBad);
 			}
 			break;
 		// World and custom drops use the latest click raycast hit as the new world position.

@@ -164,7 +164,7 @@ public class RenvefenStore : MonoBehaviour {
         {
             // Set price label
             EventListener listener = button.buyButton.gameObject.GetComponent<EventListener>();
-            listener.eventType = CustomEvent.TOUCH;
+            listener.eventType = CustomEvent.ButtonClick;
             listener.callback = "OnPurchaseClicked";
             listener.target = gameObject;
             // The product travels with the button so the click and completion handlers can
@@ -174,7 +174,7 @@ public class RenvefenStore : MonoBehaviour {
             string priceLocalised = LocaManager.GetString(_storeItem.priceLocaId);
 
             SetButtonText(button.buyButton, priceLocalised);
-            button.buyButton.SetState(buttonsEnabled ? ButtonState.DEFAULT : ButtonState.DISABLED);
+            button.buyButton.SetState(buttonsEnabled ? ButtonState.Idle : ButtonState.Disabled);
         }
 
         return button;
@@ -194,7 +194,7 @@ public class RenvefenStore : MonoBehaviour {
 
     private void DisableButton(UIButton _button)
     {
-        _button.SetState(ButtonState.DISABLED);
+        _button.SetState(ButtonState.Disabled);
 
         string localStr = LocaManager.GetString("STORE_BUY_BUTTON_DISABLED");
         SetButtonText(_button, localStr);

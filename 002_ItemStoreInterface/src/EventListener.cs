@@ -52,3 +52,8 @@ public class EventListener : MonoBehaviour {
 
 	}
 }
+
+public enum CustomEvent
+{
+	ButtonClick
+}

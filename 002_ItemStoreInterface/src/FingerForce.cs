@@ -99,7 +99,7 @@ public class FingerForce : MonoBehaviour, IFocusHandler
 		ReleaseFocus();
 	}
 
-	public void OnDestory()
+	public void OnDestroy()
 	{
 		ReleaseFocus();
 	}

@@ -165,3 +165,23 @@ public class FocusManager : MonoBehaviour
 
 
 }
+
+/// <summary>
+/// Implemented by everything that asks the FocusManager for focus; called when it is granted.
+/// </summary>
+public interface IFocusHandler
+{
+	void OnGetFocus();
+}
+
+/// <summary>
+/// Ascending: the higher value wins, so UI beats the world behind it.
+/// </summary>
+public enum FocusPriority
+{
+	Normal,
+	High,
+	InteractiveObject,
+	Minigame,
+	UIObject
+}

@@ -83,3 +83,8 @@ public class FontManager :  MonoBehaviour
         return result;
     }
 }
+
+public enum FontName
+{
+	Default
+}

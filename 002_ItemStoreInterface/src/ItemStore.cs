@@ -41,15 +41,11 @@ public class ItemStore : MonoBehaviour
 	public bool IsPurchasePossible { get { return bCanPurchase; } }
 	
 	
-	private void Awake()
-	{
-		Debug.Log("disabling item store");
-		this.enabled = false;
-	}
 	// Use this for initialization
 	void Start()
 	{
 		bCanPurchase = false;
+		isInternetAvailable();
 		
 		purchaseCallbacks = new Dictionary<string, OnPurchaseComplete>();
 		purchasedProducts = new Dictionary<string, int>();
@@ -96,6 +92,23 @@ public class ItemStore : MonoBehaviour
 		LoadProductIDs();
 	}
 	
+	// Sends the product ids that Start stacked, once, while none is on its way.
+	void Update()
+	{
+		if ( itemsToValidate == null || itemsToValidate.Count == 0 || validationSent ) {
+			return;
+		}
+		validationSent = true;
+		if ( Application.isEditor ) {
+			while ( itemsToValidate.Count > 0 ) {
+				StartCoroutine( DelayedValidation( UnityEngine.Random.Range( 1f, 3f ), itemsToValidate.Pop() ) );
+			}
+		} else {
+			itemStoreConnection.ValidateProductIds( itemsToValidate.ToArray() );
+			itemsToValidate.Clear();
+		}
+	}
+
 	private bool isInternetAvailable() {
 		NetworkReachability networkReachability = Application.internetReachability;
 		if (networkReachability == NetworkReachability.NotReachable) {
@@ -407,7 +420,7 @@ public class ItemStore : MonoBehaviour
 		
 		Debug.Log( "Encrypting string: " + ClearText );
 		byte[] clearTextBytes = System.Text.Encoding.UTF8.GetBytes( ClearText );
-		System.Security.Cryptography.SymmetricAlgorithm rijn = System.Security.Cryptography.SymmetricAlgorithm.Create();
+		System.Security.Cryptography.SymmetricAlgorithm rijn = System.Security.Cryptography.Rijndael.Create();
 		System.IO.MemoryStream ms = new System.IO.MemoryStream();
 		byte[] Encrypted;
 		byte[] rgbIV = System.Text.Encoding.ASCII.GetBytes("ryojvlzmdalyglrj");
@@ -430,7 +443,7 @@ public class ItemStore : MonoBehaviour
 		byte[] encrypted = System.Convert.FromBase64String( EncryptedText );
 		System.IO.MemoryStream ms = new System.IO.MemoryStream();
 		byte[] tmp;
-		System.Security.Cryptography.SymmetricAlgorithm rijn = System.Security.Cryptography.SymmetricAlgorithm.Create();
+		System.Security.Cryptography.SymmetricAlgorithm rijn = System.Security.Cryptography.Rijndael.Create();
 		byte[] rgbIV = System.Text.Encoding.ASCII.GetBytes("ryojvlzmdalyglrj");
 		byte[] key = System.Text.Encoding.ASCII.GetBytes(strKey);
 		

@@ -39,11 +39,20 @@ public class SoundPlayer : MonoBehaviour
 		NewQuest = 15,
 		NpcMatchingSuccess = 16,
 		NpcMatchingFail = 17,
+		Invalid = 18,
+		SplatSound = 19,
+		ItemDrag3D = 20,
+		popup_open = 21,
+		popup_open_quest = 22,
+		mb_feedPompejicat = 23,
+		Feed_Kid = 24,
+		Drink_Kid = 25,
+		Clean_Kids = 26,
 		/// <summary>
 		/// COUNT must stay last; it sizes the lookup array in Start. Unity stores enum fields as
 		/// numbers, so renumbering changes which sound inspector entries refer to.
 		/// </summary>
-		COUNT = 18,
+		COUNT = 27,
 	}
 
 	/// <summary>

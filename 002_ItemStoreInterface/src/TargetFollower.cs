@@ -308,3 +308,12 @@ public class TargetFollower : MonoBehaviour
 			anim.QueueAnimationSet(target.animQueueSetIdLoop);
 	}
 }
+
+public enum FollowerState
+{
+	WaitingForTarget,
+	Approaching,
+	IdleIn,
+	IdleLoop,
+	IdleOut
+}

@@ -372,3 +372,10 @@ public class UIButton : MonoBehaviour, IFocusHandler
 	}
 
 }
+
+public enum ButtonState
+{
+	Idle,
+	Pressed,
+	Disabled
+}

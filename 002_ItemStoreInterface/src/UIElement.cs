@@ -162,3 +162,17 @@ public class UIElement : MonoBehaviour
     }
     #endregion
 }
+
+public enum UIAlignX
+{
+    None,
+    Left,
+    Right
+}
+
+public enum UIAlignY
+{
+    None,
+    Top,
+    Bottom
+}

@@ -107,3 +107,17 @@ public class UITest : MonoBehaviour
         return Mathf.Min (widthRatio, heightRatio);
 	}
 }
+
+public enum AlignX
+{
+    Left,
+    Center,
+    Right
+}
+
+public enum AlignY
+{
+    Top,
+    Middle,
+    Bottom
+}

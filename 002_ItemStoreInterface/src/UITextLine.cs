@@ -168,3 +168,17 @@ public class UITextLine : MonoBehaviour
     }
     #endregion
 }
+
+public enum TextPositionX
+{
+    Left,
+    Center,
+    Right
+}
+
+public enum TextPositionY
+{
+    Top,
+    Middle,
+    Bottom
+}
