@@ -525,7 +525,15 @@ namespace UnityEngine
 		static bool IsDataClass(Type t)
 		{
 			return t.IsClass && t.IsSerializable && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t)
-				&& t.Namespace != "System" && !(t.Namespace ?? "").StartsWith("System.") && t.GetConstructor(Type.EmptyTypes) != null;
+				&& t.Namespace != "System" && !(t.Namespace ?? "").StartsWith("System.");
+		}
+
+		/// <summary>Like Unity, a class without a parameterless constructor is made without one.</summary>
+		static object New(Type t)
+		{
+			if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				return Activator.CreateInstance(t, true);
+			return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 		}
 
 		internal static void FillDefaults(object obj) { Fill(obj, 0); }
@@ -549,7 +557,7 @@ namespace UnityEngine
 					else if (t.IsGenericType)
 						v = Activator.CreateInstance(t);
 					else if (IsDataClass(t))
-						v = Activator.CreateInstance(t);
+						v = New(t);
 					f.SetValue(obj, v);
 				}
 				if (v != null && IsDataClass(v.GetType()))
@@ -558,7 +566,7 @@ namespace UnityEngine
 					for (int i = 0; i < list.Count; i++)
 					{
 						if (list[i] == null)
-							list[i] = Activator.CreateInstance(ElementType(t));
+							list[i] = New(ElementType(t));
 						Fill(list[i], depth + 1);
 					}
 			}
@@ -602,7 +610,7 @@ namespace UnityEngine
 			}
 			if (IsDataClass(t))
 			{
-				object copy = Activator.CreateInstance(t);
+				object copy = New(t);
 				foreach (FieldInfo f in Fields(t))
 					f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
 				return copy;
