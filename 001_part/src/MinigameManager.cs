@@ -14,6 +14,7 @@ public class MinigameManager : MonoBehaviour
 	static Animal playAnimal;
 	static Item playItem;
 	static AnimalTarget playTarget;
+	static bool strokeGameEnded;
 
 	public MinigameManager()
 	{
@@ -64,7 +65,10 @@ public class MinigameManager : MonoBehaviour
 	public static void StopGame()
 	{
 		if (activeGame is StrokeMinigame)
+		{
 			Destroy(activeGame.gameObject);
+			strokeGameEnded = true;
+		}
 
 		activeGame = null;
 		playAnimal = null;
@@ -75,6 +79,18 @@ public class MinigameManager : MonoBehaviour
 	public static MonoBehaviour GetActiveGame()
 	{
 		return activeGame;
+	}
+
+	/// <summary>
+	/// The stroke game hides the items in every frame it runs, so they come back once its last
+	/// frame is over.
+	/// </summary>
+	public void LateUpdate()
+	{
+		if (strokeGameEnded && Game.GetSaveData() != null)
+			Inventory.SetActive(true);
+
+		strokeGameEnded = false;
 	}
 
 	public void Update()
