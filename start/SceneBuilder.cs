@@ -682,7 +682,8 @@ public static class SceneBuilder
 
 	static GameObject BuildIngameUi(GameObject parent, out GameObject endDayButton)
 	{
-		UIButton menuButton = Button("IngameMenuButton", parent, 0, 0, 60, 60, 10, "BTN_MENU", "MenuController", "OnUpdateMenu");
+		// Above the popups, so the button that opens the in-game menu also closes it.
+		UIButton menuButton = Button("IngameMenuButton", parent, 0, 0, 60, 60, PopupZ + 50, "BTN_MENU", "MenuController", "OnUpdateMenu");
 		UIElement menuElement = menuButton.GetComponent<UIElement>();
 		menuElement.alignX = UIAlignX.Left;
 		menuElement.alignY = UIAlignY.Top;

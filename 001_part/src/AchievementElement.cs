@@ -82,6 +82,7 @@ public class AchievementElement : MonoBehaviour {
 		
 		//add stars as defined in the achievement
 		saveData.stars += achievement.starsReward;
+		Stars.ShowParticle();
 		
 		//add the completed achievement to savegame
 		int[] oldCompleted 	= saveData.achievementData.completedAchievements;

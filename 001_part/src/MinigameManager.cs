@@ -99,7 +99,10 @@ public class MinigameManager : MonoBehaviour
 			return;
 
 		TargetFollower follower = playAnimal.GetFollower();
-		if (follower.target == playTarget && follower.IsAtTarget())
+		// An animal called away from the toy (the camera at its box) ends the game unplayed.
+		if (follower.target != playTarget)
+			StopGame();
+		else if (follower.IsAtTarget())
 		{
 			Debug.Log("animal reached the toy");
 			playAnimal.props.hasPlayedToday = true;

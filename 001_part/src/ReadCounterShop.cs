@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ReadCounterShop : MonoBehaviour
 {
-	public void Start()
+	public void Update()
 	{
 		UpdateCounter();
 	}

@@ -1,0 +1,68 @@
+using UnityEngine;
+using Xunit;
+
+public class DeviceTests : GameTest
+{
+	// Job 23: device helpers
+	[Fact]
+	public void Job23_DeviceHelpersAndPluginTesters()
+	{
+		Assert.Equal(1, QualitySettings.currentLevel);
+		UnityEngine.Screen.width = 1280;
+		Object.Instantiate(Obj("Quality"));
+		Assert.Equal(2, QualitySettings.currentLevel);
+		UnityEngine.Screen.width = 1024;
+
+		Assert.Equal("locale: en", Obj("LocaleTester").guiText.text);
+		Assert.Equal("42", Obj("TestPluginTester").guiText.text);
+		GameObject memory = Obj("Device").transform.FindChild("FreeMemoryTester").gameObject;
+		Assert.False(memory.active);
+		memory.active = true;
+		Wait(0.1f);
+		Assert.Equal("free memory: unknown", memory.guiText.text);
+		Obj("RateMyAppTester").SendMessage("OnRateMyAppButtonResult", "rate");
+		Assert.Equal("button choice: rate", Obj("RateMyAppTester").guiText.text);
+		Assert.Contains("OpenURL: http://itunes.apple.com/", log.ToString());
+		XMLNode xml = Obj("XmlReader").GetComponent<XMLFileReader>().GetXMLFromFile("xml/loca_en");
+		Assert.Equal("BTN_PLAY", xml.GetValue("loca>0>namespace>0>string>0>@key"));
+		Assert.Equal("Play", xml.GetValue("loca>0>namespace>0>string>0>_text"));
+
+		ParticleSystem snow = Obj("Snowglobe").GetComponent<ParticleSystem>();
+		Wait(0.5f);
+		Assert.False(snow.enableEmission);
+		for (int i = 0; i < 6; i++)
+		{
+			Input.acceleration = new Vector3(i % 2, 0, 0);
+			Engine.RunFrame();
+		}
+		Assert.True(snow.enableEmission);
+		Assert.Equal(50f, snow.emissionRate);
+		Wait(4);
+		Assert.False(snow.enableEmission);
+
+		NewGame();
+		Vector3 ball = Obj("ForceBall").transform.position;
+		Drag("ForceBall", "Bin");
+		Wait(1);
+		Assert.Equal(Obj("Bin").transform.position.x, Obj("ForceTarget").transform.position.x, 3);
+		Assert.True(Obj("ForceBall").transform.position.x > ball.x + 0.5f);
+		Tap("BoxCat");
+		Vector3 marker = Obj("FingerMarker").transform.position;
+		Assert.Equal(new Vector2(-3.5f, 2f), new Vector2(marker.x, marker.z));
+	}
+
+	[Fact]
+	public void XmlParserReadsAttributesTextAndRepeatedTags()
+	{
+		XMLNode xml = XMLParser.Parse("<r a=\"1\"><i>x</i><i b=\"2\"/><j>t<k/></j></r>");
+		Assert.Equal("1", xml.GetValue("r>0>@a"));
+		Assert.Equal(2, xml.GetNodeList("r>0>i").Count);
+		Assert.Equal("x", xml.GetValue("r>0>i>0>_text"));
+		Assert.Equal("2", xml.GetValue("r>0>i>1>@b"));
+		Assert.Null(xml.GetValue("r>0>i>1>_text"));
+		Assert.Equal("t", xml.GetValue("r>0>j>0>_text"));
+		Assert.Single(xml.GetNodeList("r>0>j>0>k"));
+		Assert.Null(XMLParser.Parse(null));
+		Assert.Null(Obj("XmlReader").GetComponent<XMLFileReader>().GetXMLFromFile("xml/none"));
+	}
+}

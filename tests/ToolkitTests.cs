@@ -1,0 +1,131 @@
+using UnityEngine;
+using Xunit;
+
+public class ToolkitTests : GameTest
+{
+	// Job 22: UI toolkit
+	[Fact]
+	public void Job22_ButtonsSliderAndBlockingRect()
+	{
+		UIButton play = Obj("PlayButton").GetComponent<UIButton>();
+		Vector2 p = player.Locate("PlayButton").Value;
+		Input.SetMouse(p, true);
+		Engine.RunFrames(2);
+		Assert.Equal(ButtonState.Pressed, play.GetState());
+		Input.SetMouse(p + new Vector2(30, 0), false);
+		Engine.RunFrames(2);
+		Assert.Equal(ButtonState.Idle, play.GetState());
+		Assert.Equal(PopupType.MainMenu, OpenPopup);
+
+		NewGame();
+		Tap("IngameMenuButton");
+		Assert.Equal("Menu", Find<UITextLine>().guitxt.text);
+		UIButtonSlider slider = Find<UIButtonSlider>();
+		Assert.Equal(1, slider.currentSliderValue);
+		Drag("Handle", "BackToMenuButton");
+		Assert.Equal(4, slider.currentSliderValue);
+		Assert.Equal(new Vector2(0, 300), slider.handleUIElement.position);
+		Assert.Equal(PopupType.IngameMenu, OpenPopup);
+		Tap("BoxCat");
+		Wait(1.2f);
+		Assert.True(CameraControl.GetInstance().IsAtTarget(CameraControl.GetInstance().overviewTarget));
+	}
+
+	// Job 22: UI toolkit
+	[Fact]
+	public void Job22_LayoutAnimationAndTextures()
+	{
+		GameObject logo = Obj("Logo");
+		Assert.Same(Resources.Load("logo/title_en"), logo.guiTexture.texture);
+		Assert.True(GUI.drawnTextures > 0);
+		logo.GetComponent<StayInactive>().SetReallyActive(false);
+		NewGame();
+		GameObject hint = Find<UIBlinking>().blinkingObject;
+		bool shown = hint.active;
+		Wait(0.5f);
+		Assert.NotEqual(shown, hint.active);
+
+		UnityEngine.Screen.width = 2732;
+		UnityEngine.Screen.height = 1536;
+		Wait(0.1f);
+		Assert.Equal(new Rect(20, 1396, 120, 120), Obj("IngameMenuButton").guiTexture.pixelInset);
+		Assert.Equal(new Rect(502, 1396, 120, 120), Obj("ShopButton").guiTexture.pixelInset);
+		Assert.Equal(new Rect(0, 1456, 2732, 80), Obj("Border").guiTexture.pixelInset);
+		UnityEngine.Screen.width = 1024;
+		UnityEngine.Screen.height = 768;
+		Wait(0.1f);
+
+		FlyTo("BoxCat");
+		UIElement bag = Obj("Inventory").GetComponent<UIElement>();
+		Tap("InventoryToggleButton");
+		Assert.Equal(new Vector2(0, -130), bag.offset);
+		Tap("InventoryToggleButton");
+		Assert.Equal(Vector2.zero, bag.offset);
+		UIProgressBar bar = Find<UIProgressBar>();
+		Assert.True(bar.fill > 0);
+		Assert.Equal(300 * bar.fill, bar.guiTexture.pixelInset.width, 3);
+
+		Tap("ShopButton");
+		Tap("RestoreButton");
+		Assert.Equal(new Rect(0, 0, 1024, 768), Find<FullscreenRect>().guiTexture.pixelInset);
+		Tap("NoButton");
+		Tap("IngameMenuButton");
+		Tap("BackToMenuButton");
+		Assert.NotNull(Obj("UIMenu"));
+		Assert.Null(Obj("Logo"));
+	}
+
+	[Fact]
+	public void FocusGoesToHigherPriorityThenZIndexAndIsHeld()
+	{
+		UIButton play = Obj("PlayButton").GetComponent<UIButton>();
+		UIButton help = Obj("HelpButton").GetComponent<UIButton>();
+		UIButton news = Obj("NewsButton").GetComponent<UIButton>();
+		FocusManager.RequestFocus(play, FocusPriority.UIObject, 1);
+		FocusManager.RequestFocus(help, FocusPriority.High, 50);
+		FocusManager.RequestFocus(news, FocusPriority.UIObject, 2);
+		FocusManager.HandleFocus();
+		Assert.Equal(ButtonState.Pressed, news.GetState());
+		Assert.Equal(ButtonState.Idle, play.GetState());
+		Assert.Equal(ButtonState.Idle, help.GetState());
+		FocusManager.RequestFocus(play, FocusPriority.UIObject, 99);
+		FocusManager.HandleFocus();
+		Assert.Equal(ButtonState.Idle, play.GetState());
+		FocusManager.ReleaseFocus(play);
+		Assert.False(FocusManager.IsFocusEmpty());
+		FocusManager.ReleaseFocus(news);
+		Assert.True(FocusManager.IsFocusEmpty());
+	}
+
+	static AnimationSet Set(string name)
+	{
+		return new AnimationSet(name, new[] { new AnimationInstance { clip = new AnimationClip(name, 1f) } });
+	}
+
+	[Fact]
+	public void AnimationQueuePlaysInOrderAndSkipsOrClears()
+	{
+		GameObject go = new GameObject("Animated");
+		AnimationQueue queue = go.AddComponent<AnimationQueue>();
+		queue.sets = new[] { Set("a"), Set("b") };
+		queue.QueueAnimationSet("a");
+		queue.QueueAnimationSet("b");
+		Engine.RunFrame();
+		Assert.True(go.animation.IsPlaying("a"));
+		Wait(1.1f);
+		Assert.True(go.animation.IsPlaying("b"));
+		queue.SkipAnimation();
+		Assert.True(queue.IsAnimationComplete());
+		queue.QueueAnimationSet("a");
+		queue.ClearQueue();
+		Engine.RunFrame();
+		Assert.True(queue.IsAnimationComplete());
+		queue.QueueAnimationSet("b");
+		queue.QueueAnimationSet("a");
+		Engine.RunFrame();
+		queue.StopAnimation();
+		Assert.False(queue.IsAnimationComplete());
+		Engine.RunFrame();
+		Assert.True(go.animation.IsPlaying("a"));
+	}
+}
