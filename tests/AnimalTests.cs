@@ -8,7 +8,7 @@ public class AnimalTests : GameTest
 	static AnimalTarget Goal(Animal a) { return (AnimalTarget)a.GetFollower().target; }
 	static AnimalTarget Spot(string box, AnimalTargetType type) { return Box(box).GetTargetByType(type); }
 
-	// Job 7: animals
+	// Job 07: animals
 	[Fact]
 	public void Job07_BoxesGetAnimalsThatWalkByTheirDoorRules()
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 public class BootTests : GameTest
 {
-	// Job 1: boot
+	// Job 01: boot
 	[Fact]
 	public void Job01_BootStartsInTheMainMenu()
 	{

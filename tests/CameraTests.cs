@@ -8,7 +8,7 @@ public class CameraTests : GameTest
 	static CameraTarget Target(string name) { return Obj(name).GetComponent<CameraTarget>(); }
 	static float Bar { get { return Obj("Inventory").GetComponent<UIElement>().offset.y; } }
 
-	// Job 8: camera
+	// Job 08: camera
 	[Fact]
 	public void Job08_TappingABoxOrShelfFliesTheCameraThere()
 	{

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +25,8 @@ public abstract class GameTest : IDisposable
 		Debug.output = log;
 		Environment.SetEnvironmentVariable("LC_ALL", Locale);
 		Java.BillingItemStore.ClearPaid();
+		// Like Unity's, the achievements' static scroll position outlives a scene; each test starts at the top.
+		typeof(AchievementsPopup).GetField("scrollY", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
 		player = new Player(dataDir, log);
 	}
 

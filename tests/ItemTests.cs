@@ -15,7 +15,7 @@ public class ItemTests : GameTest
 		FlyBack();
 	}
 
-	// Job 9: items
+	// Job 09: items
 	[Fact]
 	public void Job09_ItemsGoFromShelfToBarToBoxWorldAndBin()
 	{

@@ -62,13 +62,14 @@ public class MenuTests : GameTest
 		GameObject particle = Stars.particle.gameObject;
 		Assert.False(particle.active);
 		Save.stars = 12;
-		Wait(0.1f);
-		Assert.Equal("12", Obj("StarsText").GetComponent<UITextField>().text);
-		Stars.ShowParticle();
-		Wait(1);
+		Tap("AchievementButton");
+		Drag("BgDefault", "CloseButton");
+		Wait(2);
+		Tap("BgFulfilled");
 		Assert.True(particle.active);
-		Assert.True(Stars.particle.IsAlive());
-		Wait(1);
+		Tap("CloseButton");
+		Assert.Equal("13", Obj("StarsText").GetComponent<UITextField>().text);
+		Wait(1.5f);
 		Assert.False(particle.active);
 	}
 

@@ -25,6 +25,8 @@ public class DayCycle : MonoBehaviour
 	public void StartCounting()
 	{
 		counting = true;
+		// A day end clicked in an earlier game must not count in this one.
+		ConditionClickDayEnd.dayEnded = false;
 		AddNewGuests();
 	}
 
