@@ -61,7 +61,6 @@ namespace UnityEngine
 	{
 		internal static List<Collider> all = new List<Collider>();
 		public bool enabled = true;
-		public bool isTrigger;
 
 		public Collider() { all.Add(this); }
 	}
@@ -137,10 +136,9 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float mass = 1f;
 		public float drag;
 
-		public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
+		public void AddForce(Vector3 force) { velocity += force * Time.fixedDeltaTime; }
 
 		internal void FixedStep()
 		{
@@ -167,7 +165,6 @@ namespace UnityEngine
 		}
 
 		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void Apply() { }
 	}
 
@@ -443,13 +440,6 @@ namespace UnityEngine
 				s.enabled = false;
 		}
 
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null)
-				s.enabled = false;
-		}
-
 		public void Sample() { }
 
 		internal override void EngineUpdate()
@@ -483,8 +473,6 @@ namespace UnityEngine
 		public float startLifetime = 1f;
 		[NonSerialized] List<float> ages = new List<float>();
 		[NonSerialized] float toEmit;
-
-		public int particleCount { get { return ages.Count; } }
 
 		public void Emit(int count)
 		{

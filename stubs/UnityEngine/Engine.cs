@@ -540,12 +540,10 @@ namespace UnityEngine
 
 		static void Fill(object obj, int depth)
 		{
-			if (depth > MaxDepth)
+			if (depth > MaxDepth || IsEngineType(obj.GetType()))
 				return;
 			foreach (FieldInfo f in Fields(obj.GetType()))
 			{
-				if (IsEngineType(obj.GetType()))
-					continue;
 				object v = f.GetValue(obj);
 				Type t = f.FieldType;
 				if (v == null)

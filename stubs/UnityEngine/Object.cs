@@ -50,17 +50,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object clone = Engine.Instantiate(original);
-			GameObject go = clone as GameObject ?? ((Component)clone).gameObject;
-			go.transform.position = position;
-			return clone;
-		}
-
 		public static void Destroy(Object obj) { Engine.Destroy(obj, false); }
-
-		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, false); }
 
 		public static void DestroyImmediate(Object obj) { Engine.Destroy(obj, true); }
 
@@ -143,15 +133,6 @@ namespace UnityEngine
 			foreach (Component c in components)
 				if (c is T t && !c.destroyed)
 					result.Add(t);
-			return result.ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> result = new List<Component>();
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c) && !c.destroyed)
-					result.Add(c);
 			return result.ToArray();
 		}
 
@@ -335,14 +316,6 @@ namespace UnityEngine
 			set { localPosition = m_parent == null ? value : value - m_parent.position; }
 		}
 
-		public Quaternion rotation
-		{
-			get { return Quaternion.Euler(eulerAngles); }
-			set { eulerAngles = value.eulerAngles; }
-		}
-
-		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
-
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
@@ -354,8 +327,6 @@ namespace UnityEngine
 					return child;
 			return null;
 		}
-
-		public Transform Find(string name) { return FindChild(name); }
 
 		public void LookAt(Transform target) { LookAt(target.position); }
 

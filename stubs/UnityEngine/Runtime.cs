@@ -42,13 +42,9 @@ namespace UnityEngine
 
 	public enum KeyCode { None, Space, Escape, Return }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public TouchPhase phase;
 	}
 
 	public static class Input
@@ -89,27 +85,14 @@ namespace UnityEngine
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
-
 	public static class Application
 	{
-		public delegate void LogCallback(string condition, string stackTrace, LogType type);
-		static LogCallback logCallback;
-
 		public static bool isEditor { get { return false; } }
 		public static string persistentDataPath = ".";
 		public static string dataPath = ".";
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-
-		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
-
-		internal static void Log(string message, LogType type)
-		{
-			if (logCallback != null)
-				logCallback(message, "", type);
-		}
 	}
 
 	public static class Debug
@@ -117,15 +100,13 @@ namespace UnityEngine
 		/// <summary>Where log lines go; the start leaves it on standard output.</summary>
 		public static TextWriter output = Console.Out;
 
-		public static void Log(object message) { Write(message, LogType.Log, ""); }
-		public static void LogWarning(object message) { Write(message, LogType.Warning, "Warning: "); }
-		public static void LogError(object message) { Write(message, LogType.Error, "Error: "); }
+		public static void Log(object message) { Write(message, ""); }
+		public static void LogWarning(object message) { Write(message, "Warning: "); }
+		public static void LogError(object message) { Write(message, "Error: "); }
 
-		static void Write(object message, LogType type, string prefix)
+		static void Write(object message, string prefix)
 		{
-			string text = message == null ? "Null" : message.ToString();
-			output.WriteLine(prefix + text);
-			Application.Log(text, type);
+			output.WriteLine(prefix + (message == null ? "Null" : message.ToString()));
 		}
 	}
 
@@ -139,8 +120,6 @@ namespace UnityEngine
 			get { return m_seed; }
 			set { m_seed = value; rng = new System.Random(value); }
 		}
-
-		public static float value { get { return (float)rng.NextDouble(); } }
 
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 
@@ -200,19 +179,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value)
 		{
 			Values()[key] = value;
-			Save();
-		}
-
-		public static int GetInt(string key, int defaultValue = 0)
-		{
-			return int.TryParse(GetString(key, ""), out int v) ? v : defaultValue;
-		}
-
-		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-
-		public static void DeleteKey(string key)
-		{
-			Values().Remove(key);
 			Save();
 		}
 
