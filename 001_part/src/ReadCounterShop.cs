@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class ReadCounterShop : MonoBehaviour
 {
+	ItemStore store;
+
 	public void Update()
 	{
 		UpdateCounter();
@@ -20,7 +22,9 @@ public class ReadCounterShop : MonoBehaviour
 
 	void UpdateCounter()
 	{
-		ItemStore store = (ItemStore)FindObjectOfType(typeof(ItemStore));
+		if (store == null)
+			store = (ItemStore)FindObjectOfType(typeof(ItemStore));
+
 		int unread = 0;
 		foreach (StoreItemComponent product in store.GetAvailableProductsWithoutValidation())
 		{
