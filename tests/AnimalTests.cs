@@ -8,6 +8,16 @@ public class AnimalTests : GameTest
 	static AnimalTarget Goal(Animal a) { return (AnimalTarget)a.GetFollower().target; }
 	static AnimalTarget Spot(string box, AnimalTargetType type) { return Box(box).GetTargetByType(type); }
 
+	void BallInTheBagAndTheDogOutside()
+	{
+		NewGame();
+		FlyTo("ShelfTools");
+		Drag("Ball", "Inventory");
+		FlyBack();
+		Tap("BoxDog/Door");
+		Wait(5);
+	}
+
 	// Job 07: animals
 	[Fact]
 	public void Job07_BoxesGetAnimalsThatWalkByTheirDoorRules()
@@ -80,12 +90,7 @@ public class AnimalTests : GameTest
 	[Fact]
 	public void Job12_PlayItemNearAnOutdoorAnimalStartsPlay()
 	{
-		NewGame();
-		FlyTo("ShelfTools");
-		Drag("Ball", "Inventory");
-		FlyBack();
-		Tap("BoxDog/Door");
-		Wait(5);
+		BallInTheBagAndTheDogOutside();
 		Animal dog = Pet("BoxDog");
 		int activity = dog.props.properties.activity;
 		Drag("Ball", "OutdoorArea");
@@ -151,12 +156,7 @@ public class AnimalTests : GameTest
 	[Fact]
 	public void OutdoorPlayEndsWhenTheCameraCallsTheAnimalIn()
 	{
-		NewGame();
-		FlyTo("ShelfTools");
-		Drag("Ball", "Inventory");
-		FlyBack();
-		Tap("BoxDog/Door");
-		Wait(5);
+		BallInTheBagAndTheDogOutside();
 		Drag("Ball", "OutdoorArea");
 		FlyTo("BoxDog");
 		Tap("OkButton");
