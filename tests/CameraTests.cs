@@ -50,21 +50,28 @@ public class CameraTests : GameTest
 		Assert.False(Cam.IsAtTarget(box) || Cam.IsAtTarget(Cam.overviewTarget));
 		Assert.True(Box("BoxCat").HasCameraFocus());
 		Assert.False(cat.enabled);
+		// A temporary target stands where the camera is; the box is not reached.
+		Vector3 at = Camera.main.transform.position;
 		Cam.UseTempTargetNow();
-		Assert.True(Cam.IsAtTarget(box) && cat.enabled);
+		Assert.True(Cam.IsAtTarget(Cam.currentTarget));
+		Assert.Equal(at, Cam.currentTarget.transform.position);
+		Assert.Equal(at, Camera.main.transform.position);
+		Assert.False(Cam.IsAtTarget(box) || cat.enabled);
 		Assert.Equal(0, Cam.GetOverviewFactor());
-		Cam.Overview();
-		Wait(0.5f);
-		Assert.InRange(Cam.GetOverviewFactor(), 0.1f, 0.9f);
-		Assert.False(cat.enabled);
 		Cam.InstantlySetTarget(box);
 		Assert.True(Cam.IsAtTarget(box) && cat.enabled);
 		Cam.SetTarget(box.gameObject);
 		Assert.True(Cam.IsAtTarget(box) && cat.enabled);
-		Cam.ResetMoveTarget();
-		Assert.True(Cam.IsAtTarget(Cam.overviewTarget));
-		Assert.Equal(1, Cam.GetOverviewFactor());
+		Cam.Overview();
+		Wait(0.5f);
+		Assert.InRange(Cam.GetOverviewFactor(), 0.1f, 0.9f);
 		Assert.False(cat.enabled);
+		// Dropping the flight stops the camera where it is.
+		at = Camera.main.transform.position;
+		Cam.ResetMoveTarget();
+		Wait(0.5f);
+		Assert.Null(Cam.nextTarget);
+		Assert.Equal(at, Camera.main.transform.position);
 	}
 
 	[Fact]

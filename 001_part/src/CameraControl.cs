@@ -14,6 +14,7 @@ public class CameraControl : MonoBehaviour
 
 	static CameraControl instance;
 
+	CameraTarget tempTarget;
 	Vector3 moveStartPos;
 	float moveTime;
 	float fadeTimeLeft;
@@ -81,12 +82,18 @@ public class CameraControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ends a running flight at once.
+	/// Leaves the camera standing where it is, on a temporary target of its own.
 	/// </summary>
 	public void UseTempTargetNow()
 	{
-		if (nextTarget != null)
-			Arrive();
+		if (tempTarget == null)
+			tempTarget = new GameObject("CameraTempTarget").AddComponent<CameraTarget>();
+		tempTarget.transform.position = transform.position;
+		tempTarget.transform.eulerAngles = transform.eulerAngles;
+
+		Leave();
+		nextTarget = tempTarget;
+		Arrive();
 	}
 
 	public void Overview()
@@ -95,13 +102,11 @@ public class CameraControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Drops any flight and stands at the overview.
+	/// Drops a running flight.
 	/// </summary>
 	public void ResetMoveTarget()
 	{
-		Leave();
-		nextTarget = overviewTarget;
-		Arrive();
+		nextTarget = null;
 	}
 
 	public bool IsAtTarget(CameraTarget _target)

@@ -408,7 +408,7 @@ namespace UnityEngine
 				foreach (Component c in go.components.ToArray())
 					DestroyComponent(c);
 				go.destroyed = true;
-				go.transform.Detach();
+				go.m_transform.Detach();
 				scene.Remove(go);
 			}
 			else if (obj is Component c && !(c is Transform))

@@ -26,7 +26,15 @@ namespace UnityEngine
 		internal bool destroyed;
 		string m_name = "";
 
-		public virtual string name { get { return m_name; } set { m_name = value; } }
+		public virtual string name { get { return Live().m_name; } set { Live().m_name = value; } }
+
+		/// <summary>As in Unity, an engine member of a destroyed object throws; a script's own fields stay readable.</summary>
+		internal Object Live()
+		{
+			if (destroyed)
+				throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+			return this;
+		}
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -46,7 +54,7 @@ namespace UnityEngine
 
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+		public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
 
@@ -87,8 +95,9 @@ namespace UnityEngine
 		internal bool awoken;
 		internal int order;
 		public string tag = "Untagged";
-		public Transform transform { get; private set; }
-		public GameObject gameObject { get { return this; } }
+		internal Transform m_transform;
+		public Transform transform { get { return ((GameObject)Live()).m_transform; } }
+		public GameObject gameObject { get { return (GameObject)Live(); } }
 
 		public GameObject() : this("New Game Object") { }
 
@@ -96,7 +105,7 @@ namespace UnityEngine
 		{
 			this.name = name;
 			isPrefab = Engine.buildingPrefab;
-			transform = (Transform)Engine.AddComponent(this, typeof(Transform));
+			m_transform = (Transform)Engine.AddComponent(this, typeof(Transform));
 			Engine.Register(this);
 		}
 
@@ -121,6 +130,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type)
 		{
+			Live();
 			foreach (Component c in components)
 				if (type.IsInstanceOfType(c) && !c.destroyed)
 					return c;
@@ -129,6 +139,7 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>() where T : Component
 		{
+			Live();
 			List<T> result = new List<T>();
 			foreach (Component c in components)
 				if (c is T t && !c.destroyed)
@@ -158,6 +169,7 @@ namespace UnityEngine
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
+			Live();
 			List<Component> result = new List<Component>();
 			Collect(this, type, includeInactive, result);
 			return result.ToArray();
@@ -173,7 +185,7 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !c.destroyed)
 						result.Add(c);
 			}
-			foreach (Transform child in go.transform.children)
+			foreach (Transform child in go.m_transform.children)
 				Collect(child.gameObject, type, includeInactive, result);
 		}
 
@@ -185,7 +197,7 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+			if (!Engine.Send((GameObject)Live(), methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
@@ -195,7 +207,7 @@ namespace UnityEngine
 
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
-			bool received = Broadcast(this, methodName, parameter);
+			bool received = Broadcast((GameObject)Live(), methodName, parameter);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
@@ -232,36 +244,36 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
-		public GameObject gameObject { get { return m_gameObject; } }
-		public Transform transform { get { return m_gameObject.transform; } }
+		public GameObject gameObject { get { return ((Component)Live()).m_gameObject; } }
+		public Transform transform { get { return gameObject.transform; } }
 
-		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
+		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
-		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() where T : Component { return m_gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() where T : Component { return m_gameObject.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type type) { return m_gameObject.GetComponentInChildren(type); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return m_gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type) { return m_gameObject.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return m_gameObject.GetComponentsInChildren(type, includeInactive); }
+		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+		public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
+		public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
+		public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public Component[] GetComponentsInChildren(Type type) { return gameObject.GetComponentsInChildren(type); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return gameObject.GetComponentsInChildren(type, includeInactive); }
 
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, options); }
+		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
+		public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, options); }
 
-		public AudioSource audio { get { return m_gameObject.audio; } }
-		public Animation animation { get { return m_gameObject.animation; } }
-		public Renderer renderer { get { return m_gameObject.renderer; } }
-		public GUITexture guiTexture { get { return m_gameObject.guiTexture; } }
-		public GUIText guiText { get { return m_gameObject.guiText; } }
-		public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
-		public Camera camera { get { return m_gameObject.camera; } }
-		public Collider collider { get { return m_gameObject.collider; } }
+		public AudioSource audio { get { return gameObject.audio; } }
+		public Animation animation { get { return gameObject.animation; } }
+		public Renderer renderer { get { return gameObject.renderer; } }
+		public GUITexture guiTexture { get { return gameObject.guiTexture; } }
+		public GUIText guiText { get { return gameObject.guiText; } }
+		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
+		public Camera camera { get { return gameObject.camera; } }
+		public Collider collider { get { return gameObject.collider; } }
 
 		/// <summary>Engine-side work each frame (animation, particles, audio), after coroutines.</summary>
 		internal virtual void EngineUpdate() { }
@@ -364,4 +376,9 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame { }
+
+	public sealed class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string message) : base(message) { }
+	}
 }
