@@ -52,12 +52,12 @@ namespace UnityEngine
 		public static Vector3 mousePosition;
 		public static Vector3 acceleration;
 		static bool[] mouseButtons = new bool[3];
-		static HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static bool GetMouseButton(int button) { return mouseButtons[button]; }
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+		/// <summary>No keyboard: the start presses no keys.</summary>
+		public static bool GetKey(KeyCode key) { return false; }
 
 		/// <summary>Set by the start: the pointer and whether the first button is held.</summary>
 		public static void SetMouse(Vector2 position, bool pressed)
@@ -66,20 +66,11 @@ namespace UnityEngine
 			mouseButtons[0] = pressed;
 		}
 
-		public static void SetKey(KeyCode key, bool pressed)
-		{
-			if (pressed)
-				keys.Add(key);
-			else
-				keys.Remove(key);
-		}
-
 		internal static void Reset()
 		{
 			mousePosition = Vector3.zero;
 			acceleration = Vector3.zero;
 			mouseButtons = new bool[3];
-			keys.Clear();
 		}
 	}
 
