@@ -348,6 +348,7 @@ public static class SceneBuilder
 		Text("EmptyText", go, 412, 560, 200, 30, 5, "BOX_EMPTY").gameObject.AddComponent<EmptyText>();
 		Obj("EmptyHighlight", go);
 		box.board = Obj("Board", go, 1.2f, 0, 1f).AddComponent<InspectionBoard>();
+		Collider(box.board.gameObject, 0.6f, 1.2f, 0.4f);
 		Obj("StartPos", go, 0, 0.5f, -0.8f).AddComponent<StartPos>();
 
 		GameObject doorObj = Obj("Door", go, 0, 0.8f, -1.2f);
@@ -499,7 +500,7 @@ public static class SceneBuilder
 		game.progressBarBgBrush = Image("BgBrush", bar, 0, 0, 400, 30, 50).gameObject;
 		game.progressBarBgStroke = Image("BgStroke", bar, 0, 0, 400, 30, 50).gameObject;
 		game.progressBar = Image("Fill", bar, 0, 0, 400, 30, 51).gameObject.AddComponent<UIProgressBar>();
-		game.nonItemStrokeProperties = Props(AnimalType.None, 0, 0, 1, 2, 0);
+		game.nonItemStrokeProperties = Props(AnimalType.None, -1, 0, 1, 2, 0);
 		return game;
 	}
 

@@ -45,10 +45,8 @@ public class AnimalTests : GameTest
 
 		cat.props.properties.weight = 9;
 		int prefab = cat.props.prefabId, id = cat.props.id;
-		Tap("IngameMenuButton");
-		Tap("BackToMenuButton");
-		Tap("PlayButton");
-		Tap("Slot1Button");
+		SaveAndQuit();
+		PlaySlot(1);
 		cat = Pet("BoxCat");
 		Assert.Equal(prefab, cat.props.prefabId);
 		Assert.Equal(id, cat.props.id);

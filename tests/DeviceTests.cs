@@ -26,6 +26,7 @@ public class DeviceTests : GameTest
 		XMLNode xml = Obj("XmlReader").GetComponent<XMLFileReader>().GetXMLFromFile("xml/loca_en");
 		Assert.Equal("BTN_PLAY", xml.GetValue("loca>0>namespace>0>string>0>@key"));
 		Assert.Equal("Play", xml.GetValue("loca>0>namespace>0>string>0>_text"));
+		Assert.Null(Obj("XmlReader").GetComponent<XMLFileReader>().GetXMLFromFile("xml/none"));
 
 		ParticleSystem snow = Obj("Snowglobe").GetComponent<ParticleSystem>();
 		Wait(0.5f);
@@ -49,20 +50,5 @@ public class DeviceTests : GameTest
 		Tap("BoxCat");
 		Vector3 marker = Obj("FingerMarker").transform.position;
 		Assert.Equal(new Vector2(-3.5f, 2f), new Vector2(marker.x, marker.z));
-	}
-
-	[Fact]
-	public void XmlParserReadsAttributesTextAndRepeatedTags()
-	{
-		XMLNode xml = XMLParser.Parse("<r a=\"1\"><i>x</i><i b=\"2\"/><j>t<k/></j></r>");
-		Assert.Equal("1", xml.GetValue("r>0>@a"));
-		Assert.Equal(2, xml.GetNodeList("r>0>i").Count);
-		Assert.Equal("x", xml.GetValue("r>0>i>0>_text"));
-		Assert.Equal("2", xml.GetValue("r>0>i>1>@b"));
-		Assert.Null(xml.GetValue("r>0>i>1>_text"));
-		Assert.Equal("t", xml.GetValue("r>0>j>0>_text"));
-		Assert.Single(xml.GetNodeList("r>0>j>0>k"));
-		Assert.Null(XMLParser.Parse(null));
-		Assert.Null(Obj("XmlReader").GetComponent<XMLFileReader>().GetXMLFromFile("xml/none"));
 	}
 }

@@ -43,6 +43,13 @@ public abstract class GameTest : IDisposable
 	protected void Drag(string from, string to) { Assert.True(player.Drag(from, to), "cannot drag " + from + " to " + to); }
 	protected static void Wait(float seconds) { Engine.RunSeconds(seconds); }
 
+	/// <summary>An error the game must have logged; Dispose does not count it.</summary>
+	protected void ExpectError(string message)
+	{
+		Assert.Contains("Error: " + message, log.ToString());
+		log.GetStringBuilder().Replace("Error: " + message, "(expected) " + message);
+	}
+
 	/// <summary>What `show` prints.</summary>
 	protected string Screen()
 	{
@@ -71,6 +78,49 @@ public abstract class GameTest : IDisposable
 	{
 		Tap(name);
 		Wait(1.2f);
+	}
+
+	/// <summary>Strokes left and right across the animal until the game ends (or 60 strokes).</summary>
+	protected static void StrokeUntilDone(Animal animal)
+	{
+		for (int i = 0; i < 60 && MinigameManager.GetActiveGame() != null; i++)
+		{
+			Vector3 c = Camera.main.WorldToScreenPoint(animal.transform.position);
+			Input.SetMouse(new Vector2(c.x - 60, c.y), false);
+			Engine.RunFrame();
+			Input.SetMouse(new Vector2(c.x - 60, c.y), true);
+			Engine.RunFrames(2);
+			for (int x = -50; x <= 60; x += 10)
+			{
+				Input.SetMouse(new Vector2(c.x + x, c.y), true);
+				Engine.RunFrame();
+			}
+			Input.SetMouse(new Vector2(c.x + 60, c.y), false);
+			Engine.RunFrame();
+		}
+	}
+
+	protected static void WaitForStrokeButtons()
+	{
+		for (int i = 0; i < 300 && !Obj("UIIngame").transform.FindChild("StrokeButtons").FindChild("BrushButton").gameObject.active; i++)
+			Engine.RunFrame();
+	}
+
+	/// <summary>Saves through the in-game menu and goes back to the main menu.</summary>
+	protected void SaveAndQuit()
+	{
+		Tap("IngameMenuButton");
+		Wait(1);
+		Tap("BackToMenuButton");
+		Wait(1);
+	}
+
+	protected void PlaySlot(int slot)
+	{
+		Tap("PlayButton");
+		Wait(1);
+		Tap("Slot" + slot + "Button");
+		Wait(1);
 	}
 
 	protected void FlyBack()

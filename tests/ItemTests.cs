@@ -120,10 +120,8 @@ public class ItemTests : GameTest
 		Assert.Equal(2, items[6].slot);
 		items[0].SetItemState(ItemState.ShelfItem);
 		int[] slots = Inventory.GetItemSlots();
-		Tap("IngameMenuButton");
-		Tap("BackToMenuButton");
-		Tap("PlayButton");
-		Tap("Slot1Button");
+		SaveAndQuit();
+		PlaySlot(1);
 		Assert.Equal(slots, Inventory.GetItemSlots());
 		Assert.All(items, i => Assert.Equal(i.slot < 0 ? ItemState.ShelfItem : ItemState.InventoryItem, i.GetItemState()));
 	}

@@ -19,6 +19,7 @@ public class MenuTests : GameTest
 		Tap("BackToMenuButton");
 		Wait(1);
 		Assert.Equal(PopupType.MainMenu, OpenPopup);
+		Assert.Same(Obj("MenuCamera").GetComponent<CameraTarget>(), CameraControl.GetInstance().currentTarget);
 		Assert.False(Game.GetMenuController().isIngame);
 		Assert.Null(Save);
 		Assert.Empty(Game.GetAnimalFactory().animals);

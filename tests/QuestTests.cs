@@ -55,6 +55,8 @@ public class QuestTests : GameTest
 	{
 		NewGame();
 		Animal cat = Box("BoxCat").GetAnimal(), dog = Box("BoxDog").GetAnimal();
+		Tap("BoxCat/Board"); // no inspection yet
+		Assert.False(cat.props.checkedToday);
 		// 3: brushed, treat, healed; finishing enables visitors with special visitor 1.
 		Game.GetQuestHandler().SetQuestActive(3, QuestState.InProgress);
 		cat.props.gotBrushedToday = true;
@@ -89,12 +91,14 @@ public class QuestTests : GameTest
 		dog.SetToTarget(Box("BoxDog").GetTargetByType(AnimalTargetType.Outdoor));
 		Finished(6, "Keep your cats fit and healthy.");
 
-		// 7: every cat within the range; 8, the last: every animal checked.
+		// 7: every cat within the range; 8, the last: every animal checked at its board.
 		cat.props.properties = new Properties { animalType = AnimalType.Cat, weight = 5, furcare = 4, activity = 4, attitude = 4, health = 8 };
 		Finished(7, "Check all your animals.");
 
-		cat.props.checkedToday = true;
-		dog.props.checkedToday = true;
+		Tap("BoxCat/Board");
+		Wait(0.1f);
+		Assert.Equal(QuestState.InProgress, Active.state);
+		Tap("BoxDog/Board");
 		Wait(0.1f);
 		Assert.Equal(QuestState.Finished, Active.state);
 		Wait(3);
@@ -146,11 +150,8 @@ public class QuestTests : GameTest
 		NewGame();
 		Save.dayEndAllowed = true;
 		Tap("EndDayButton");
-		Tap("IngameMenuButton");
-		Tap("BackToMenuButton");
-		Tap("PlayButton");
-		Tap("Slot2Button");
-		Wait(1);
+		SaveAndQuit();
+		PlaySlot(2);
 		Tap("OkButton");
 		Box("BoxCat").GetTargetByType(AnimalTargetType.Food).fill = 1;
 		Box("BoxCat").GetTargetByType(AnimalTargetType.Drink).fill = 1;
@@ -167,10 +168,8 @@ public class QuestTests : GameTest
 		Box("BoxCat").GetTargetByType(AnimalTargetType.Food).fill = 1;
 		Box("BoxCat").GetTargetByType(AnimalTargetType.Drink).fill = 1;
 		Wait(0.1f);
-		Tap("IngameMenuButton");
-		Tap("BackToMenuButton");
-		Tap("PlayButton");
-		Tap("Slot1Button");
+		SaveAndQuit();
+		PlaySlot(1);
 		Assert.Equal(QuestState.Finished, Active.state);
 		Wait(2);
 		Assert.Equal(2, Active.id);

@@ -8,23 +8,6 @@ public class SaveGameTests : GameTest
 
 	static string Label(string name) { return Obj(name).GetComponentInChildren<UITextField>().text; }
 
-	/// <summary>Saves through the in-game menu and goes back to the main menu.</summary>
-	void SaveAndQuit()
-	{
-		Tap("IngameMenuButton");
-		Wait(1);
-		Tap("BackToMenuButton");
-		Wait(1);
-	}
-
-	void PlaySlot(int slot)
-	{
-		Tap("PlayButton");
-		Wait(1);
-		Tap("Slot" + slot + "Button");
-		Wait(1);
-	}
-
 	// Job 02: save slots
 	[Fact]
 	public void Job02_PlayListsTheSaveSlots()
@@ -35,6 +18,7 @@ public class SaveGameTests : GameTest
 		Tap("OkButton");
 		Save.stars = 7;
 		SaveAndQuit();
+		File.WriteAllText(SaveFile(3), "not a save");
 		Tap("PlayButton");
 		Wait(1);
 		Assert.Equal(PopupType.LoadAndSave, OpenPopup);
@@ -44,6 +28,14 @@ public class SaveGameTests : GameTest
 		Assert.Equal("Empty slot", Label("Slot2Button"));
 		Assert.Null(Obj("Slot2Delete"));
 		Assert.Null(Obj("Slot2StarsPanel"));
+		// An unreadable save is listed empty, and choosing it starts a new game there.
+		ExpectError("savegame seems to be corrupted");
+		Assert.Equal("Empty slot", Label("Slot3Button"));
+		Tap("Slot3Button");
+		Wait(1);
+		Assert.Equal("Shelter 3", Save.name);
+		Assert.True(Game.GetMenuController().isIngame);
+		Assert.NotNull(Box("BoxCat").GetAnimal());
 	}
 
 	// Job 03: new game
@@ -146,8 +138,7 @@ public class SaveGameTests : GameTest
 		Assert.Equal(PopupType.LoadAndSave, OpenPopup);
 		Assert.Equal("Empty slot", Label("Slot2Button"));
 		Assert.Equal("0", Label("Slot2StarsPanel"));
-		Assert.Contains("Error: savegame seems to be corrupted", log.ToString());
-		log.GetStringBuilder().Replace("Error: savegame seems to be corrupted", "(expected) savegame seems to be corrupted");
+		ExpectError("savegame seems to be corrupted");
 		Tap("Slot2Delete");
 		Tap("YesButton");
 		Assert.False(File.Exists(SaveFile(2)));

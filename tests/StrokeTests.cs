@@ -3,32 +3,6 @@ using Xunit;
 
 public class StrokeTests : GameTest
 {
-	/// <summary>Strokes left and right across the animal until the game ends (or 60 strokes).</summary>
-	static void StrokeUntilDone(Animal animal)
-	{
-		for (int i = 0; i < 60 && MinigameManager.GetActiveGame() != null; i++)
-		{
-			Vector3 c = Camera.main.WorldToScreenPoint(animal.transform.position);
-			Input.SetMouse(new Vector2(c.x - 60, c.y), false);
-			Engine.RunFrame();
-			Input.SetMouse(new Vector2(c.x - 60, c.y), true);
-			Engine.RunFrames(2);
-			for (int x = -50; x <= 60; x += 10)
-			{
-				Input.SetMouse(new Vector2(c.x + x, c.y), true);
-				Engine.RunFrame();
-			}
-			Input.SetMouse(new Vector2(c.x + 60, c.y), false);
-			Engine.RunFrame();
-		}
-	}
-
-	static void WaitForStrokeButtons()
-	{
-		for (int i = 0; i < 300 && !Obj("UIIngame").transform.FindChild("StrokeButtons").FindChild("BrushButton").gameObject.active; i++)
-			Engine.RunFrame();
-	}
-
 	// Job 11: stroke and brush
 	[Fact]
 	public void Job11_BrushingFillsTheBarAndAppliesTheBrush()
@@ -59,8 +33,9 @@ public class StrokeTests : GameTest
 	}
 
 	// Without an enabled brush the brush button strokes; stroking applies its own properties.
+	// Going back to the main menu during a stroke game leaves the camera and the items there.
 	[Fact]
-	public void StrokingWithoutABrushAppliesTheStrokeProperties()
+	public void StrokingWithoutABrushAppliesTheStrokePropertiesAndTheMenuEndsIt()
 	{
 		NewGame();
 		FlyTo("BoxCat");
@@ -75,5 +50,14 @@ public class StrokeTests : GameTest
 
 		Assert.False(cat.props.gotBrushedToday);
 		Assert.Equal(System.Math.Min(10, attitude + 2), cat.props.properties.attitude);
+
+		Wait(1.5f);
+		WaitForStrokeButtons();
+		Tap("BrushButton");
+		Wait(1.2f);
+		SaveAndQuit();
+		Assert.Same(Obj("MenuCamera").GetComponent<CameraTarget>(), CameraControl.GetInstance().currentTarget);
+		Assert.Null(CameraControl.GetInstance().nextTarget);
+		Assert.Null(Obj("Inventory"));
 	}
 }

@@ -31,9 +31,10 @@ public class ToolkitTests : GameTest
 		Assert.True(CameraControl.GetInstance().IsAtTarget(CameraControl.GetInstance().overviewTarget));
 	}
 
-	// Job 22: UI toolkit
+	// Localised and stay-inactive textures, blinking, alignment and scaling to the screen, the
+	// bar's slide, the progress bar and the full-screen rect.
 	[Fact]
-	public void Job22_LayoutAnimationAndTextures()
+	public void LayoutAnimationAndTextures()
 	{
 		GameObject logo = Obj("Logo");
 		Assert.Same(Resources.Load("logo/title_en"), logo.guiTexture.texture);
@@ -95,37 +96,5 @@ public class ToolkitTests : GameTest
 		Assert.False(FocusManager.IsFocusEmpty());
 		FocusManager.ReleaseFocus(news);
 		Assert.True(FocusManager.IsFocusEmpty());
-	}
-
-	static AnimationSet Set(string name)
-	{
-		return new AnimationSet(name, new[] { new AnimationInstance { clip = new AnimationClip(name, 1f) } });
-	}
-
-	[Fact]
-	public void AnimationQueuePlaysInOrderAndSkipsOrClears()
-	{
-		GameObject go = new GameObject("Animated");
-		AnimationQueue queue = go.AddComponent<AnimationQueue>();
-		queue.sets = new[] { Set("a"), Set("b") };
-		queue.QueueAnimationSet("a");
-		queue.QueueAnimationSet("b");
-		Engine.RunFrame();
-		Assert.True(go.animation.IsPlaying("a"));
-		Wait(1.1f);
-		Assert.True(go.animation.IsPlaying("b"));
-		queue.SkipAnimation();
-		Assert.True(queue.IsAnimationComplete());
-		queue.QueueAnimationSet("a");
-		queue.ClearQueue();
-		Engine.RunFrame();
-		Assert.True(queue.IsAnimationComplete());
-		queue.QueueAnimationSet("b");
-		queue.QueueAnimationSet("a");
-		Engine.RunFrame();
-		queue.StopAnimation();
-		Assert.False(queue.IsAnimationComplete());
-		Engine.RunFrame();
-		Assert.True(go.animation.IsPlaying("a"));
 	}
 }

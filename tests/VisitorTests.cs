@@ -34,7 +34,16 @@ public class VisitorTests : GameTest
 		Tap("OkButton");
 		Assert.Equal(2, Save.npcFailedAnimalsCount[(int)AnimalType.Cat]);
 		Assert.Equal(0, Save.npcMatchedAnimalsCount[(int)AnimalType.Cat]);
-		Box("BoxCat").GetAnimal().props.properties = PerfectCat();
+		// Cared for in all else, the cat (Felix, 6) gets its weight of 5 by play: a stroke.
+		Animal cat = Box("BoxCat").GetAnimal();
+		Properties perfect = PerfectCat();
+		perfect.weight = cat.props.properties.weight;
+		cat.props.properties = perfect;
+		WaitForStrokeButtons();
+		Tap("BrushButton");
+		Wait(1.2f);
+		StrokeUntilDone(cat);
+		Wait(1.5f);
 		Tap("NpcPortrait");
 		Assert.Contains("text: The visitor takes the animal home!", Screen());
 		Assert.Equal(1, Save.npcMatchedAnimalsCount[(int)AnimalType.Cat]);

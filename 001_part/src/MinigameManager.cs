@@ -14,7 +14,6 @@ public class MinigameManager : MonoBehaviour
 	static Animal playAnimal;
 	static Item playItem;
 	static AnimalTarget playTarget;
-	static bool strokeGameEnded;
 
 	public MinigameManager()
 	{
@@ -67,7 +66,6 @@ public class MinigameManager : MonoBehaviour
 		if (activeGame is StrokeMinigame)
 		{
 			Destroy(activeGame.gameObject);
-			strokeGameEnded = true;
 		}
 
 		activeGame = null;
@@ -79,18 +77,6 @@ public class MinigameManager : MonoBehaviour
 	public static MonoBehaviour GetActiveGame()
 	{
 		return activeGame;
-	}
-
-	/// <summary>
-	/// The stroke game hides the items in every frame it runs, so they come back once its last
-	/// frame is over.
-	/// </summary>
-	public void LateUpdate()
-	{
-		if (strokeGameEnded && Game.GetSaveData() != null)
-			Inventory.SetActive(true);
-
-		strokeGameEnded = false;
 	}
 
 	public void Update()

@@ -81,10 +81,10 @@ public class SaveGameList : MonoBehaviour
             else
             {
                 SaveData saveData = (SaveData)SaveGameManager.LoadSaveGame(slot.fileName, typeof(SaveData));
-                // An unreadable save is shown as empty, but its file still exists, so isEmpty
-                // stays false and selecting it loads rather than creates.
+                // An unreadable save is shown as empty, and selecting it starts a new game there.
                 if (saveData == null) {
 					Debug.LogError("savegame seems to be corrupted");
+					slot.isEmpty = true;
 					nameField.SetLocalizedText("SAVESLOT_EMPTY");
 					slot.name = string.Empty;
 					slot.stars.SetText("0");

@@ -295,8 +295,10 @@ public class StrokeMinigame : MonoBehaviour, IFocusHandler
 
         UpdateFingerSpeedTracking();
 
-        if (animal != null)
+        // Back in the main menu neither the items nor the camera return to the game.
+        if (animal != null && Game.GetMenuController().isIngame)
         {
+            Inventory.SetActive(true);
             CameraControl cam = Camera.main.GetComponent<CameraControl>();
             if (cam != null)
             {
