@@ -96,6 +96,10 @@ public class ItemTests : GameTest
 		Animal dog = Box("BoxDog").GetAnimal();
 		int attitude = dog.props.properties.attitude;
 		Drag("CatTreat", "Dog(Clone)");
+		TargetObject spot = new GameObject("Spot").AddComponent<TargetObject>(); // no animal target
+		spot.moveSpeed = 0;
+		dog.GetFollower().target = spot;
+		Drag("DogTreat", "Dog(Clone)");
 		dog.GetFollower().target = Box("BoxDog").GetTargetByType(AnimalTargetType.Food); // away from its pose
 		Drag("DogTreat", "Dog(Clone)");
 		Assert.False(dog.props.gotSpecialFoodToday);
@@ -124,5 +128,8 @@ public class ItemTests : GameTest
 		PlaySlot(1);
 		Assert.Equal(slots, Inventory.GetItemSlots());
 		Assert.All(items, i => Assert.Equal(i.slot < 0 ? ItemState.ShelfItem : ItemState.InventoryItem, i.GetItemState()));
+		items[0].SetItemState(ItemState.InventoryItem); // in the bar, but not among the saved slots
+		Inventory.SetItemSlots(slots);
+		Assert.Equal(ItemState.ShelfItem, items[0].GetItemState());
 	}
 }

@@ -134,9 +134,8 @@ public class AchievementsPopup : MonoBehaviour {
 	
 	private void HideNextButtons(int _firstSlot){
 		HideSlot(_firstSlot - 1);
-		// Hides firstSlot + visibleSlots + 1, one past the slot just after the shown window, which
-		// stays as it is.
-		HideSlot(_firstSlot + visibleSlots + 1);
+		// The slot just after the shown window.
+		HideSlot(_firstSlot + visibleSlots);
 	}
 	
 	private void HideSlot(int _index){

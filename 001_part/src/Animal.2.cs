@@ -21,14 +21,12 @@ public class AnimalProperties
     public bool         hasPlayedToday;
     public bool         gotBrushedToday;
 
-    /// <summary>
-    /// gotBrushedToday is not reset here, so it carries over into the next day.
-    /// </summary>
     public void ResetDayValues()
     {
         this.checkedToday           = false;
         this.gotSpecialFoodToday    = false;
         this.hasPlayedToday         = false;
+        this.gotBrushedToday        = false;
 
         // Any health at or above healthChecked falls back to healthHealed for the new day.
         if(this.properties.health >= Properties.healthChecked)

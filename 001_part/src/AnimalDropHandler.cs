@@ -34,12 +34,9 @@ public class AnimalDropHandler : MonoBehaviour
 		}
 		
 		AnimalTarget currentTarget = animal.GetFollower().target as AnimalTarget;		
-		// currentTarget is read before the null check, so a target that is not an AnimalTarget
-		// throws here.
-		AnimalTargetType type = currentTarget.type;
 		
 		bool validTarget = currentTarget != null
-			&& (type == AnimalTargetType.Pose || type == AnimalTargetType.SpecialFood) ;
+			&& (currentTarget.type == AnimalTargetType.Pose || currentTarget.type == AnimalTargetType.SpecialFood) ;
 		
 		// Special food is accepted only while the animal stands on the pose or special-food
 		// target.

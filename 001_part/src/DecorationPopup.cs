@@ -47,11 +47,10 @@ public class DecorationPopup : MonoBehaviour
 		
 		Vector3 pos = item.transform.position;
 		
-		// All three bounds-centre components are added onto y, which lifts the label over the item
-		// by their sum.
+		// The label is placed at the centre of the item's bounds.
 		pos.y += mesh.bounds.center.y;
-		pos.y += mesh.bounds.center.z;
-		pos.y += mesh.bounds.center.x;
+		pos.z += mesh.bounds.center.z;
+		pos.x += mesh.bounds.center.x;
 		
 		Vector3 posOnScreen = Camera.main.WorldToViewportPoint(pos);
 		

@@ -123,10 +123,18 @@ public class Inventory : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Restores saved slots by template id; items not listed lose their slot.
+	/// Restores saved slots by template id; items not listed lose their slot and leave the bar.
 	/// </summary>
 	public static void SetItemSlots(int[] slots) {
 		Debug.Log("SetItemSlots: " + Utils.IntArrayToString(slots));
+		
+		// Items still in the bar go to the shelf first, so their old slots neither fill the bar
+		// for the saved items nor stay behind for items that are not listed.
+		foreach (Item item in instance.items) {
+			if (item.GetItemState() == ItemState.InventoryItem) {
+				item.SetItemState(ItemState.ShelfItem);
+			}
+		}
 		
 		for (int i = 0; i < instance.items.Count; i++) {
 			instance.items[i].slot = -1;

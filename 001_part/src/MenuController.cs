@@ -409,11 +409,16 @@ public class MenuController : MonoBehaviour {
 
 	private IEnumerator OnClosePopupDelayed(EventInfo _info){
 		// Waits for the longest child animation so nothing is destroyed mid-animation.
+		Popup closing = popup;
 		float fadeTime = GetLongestAnimationTime(popup.gameObject);
 		PlayAnimation(popup.gameObject, false);
 		
 		yield return new WaitForSeconds(fadeTime);
 		
+		// A popup opened during the fade has already replaced this one and stays open.
+		if(popup != closing){
+			yield break;
+		}
 		ClosePopup();
 		
 		//always go back to main menu when logout widgets are shown

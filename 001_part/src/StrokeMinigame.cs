@@ -279,7 +279,7 @@ public class StrokeMinigame : MonoBehaviour, IFocusHandler
         if (strokeEffect != null)
         {
             strokeEffect.enableEmission = false;
-            Destroy(strokeEffect);
+            Destroy(strokeEffect.gameObject);
             strokeEffect = null;
         }
         

@@ -20,9 +20,7 @@ public class StrokeStartTracker : MonoBehaviour
 
 		TargetFollower follower = box.GetAnimal().GetFollower();
 		AnimalTarget followTarget = follower.target as AnimalTarget;
-		// Assumes the follower target is always an AnimalTarget; any other target type makes this
-		// cast null.
-		if (followTarget.type == AnimalTargetType.Pose)
+		if (followTarget != null && followTarget.type == AnimalTargetType.Pose)
 		{
 			StrokeButtons.activeThisFrame = true;
 		}
