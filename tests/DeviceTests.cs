@@ -47,6 +47,10 @@ public class DeviceTests : GameTest
 		Wait(1);
 		Assert.Equal(Obj("Bin").transform.position.x, Obj("ForceTarget").transform.position.x, 3);
 		Assert.True(Obj("ForceBall").transform.position.x > ball.x + 0.5f);
+		Tap("ForceBall"); // no drag ends this touch, so the ball keeps the focus
+		Object.Destroy(Obj("ForceBall"));
+		Wait(0.1f);
+		Assert.True(FocusManager.IsFocusEmpty());
 		Tap("BoxCat");
 		Vector3 marker = Obj("FingerMarker").transform.position;
 		Assert.Equal(new Vector2(-3.5f, 2f), new Vector2(marker.x, marker.z));

@@ -7,6 +7,11 @@ public class ToolkitTests : GameTest
 	[Fact]
 	public void Job22_ButtonsSliderAndBlockingRect()
 	{
+		GUITexture top = new GameObject("TopLevel").AddComponent<GUITexture>(); // a root with no parent
+		top.texture = new Texture2D(10, 10);
+		top.gameObject.AddComponent<UIElement>().position = new Vector2(100, 50);
+		Engine.RunFrame();
+		Assert.Equal(new Rect(100, 50, 10, 10), top.pixelInset);
 		UIButton play = Obj("PlayButton").GetComponent<UIButton>();
 		Vector2 p = player.Locate("PlayButton").Value;
 		Input.SetMouse(p, true);
@@ -25,6 +30,17 @@ public class ToolkitTests : GameTest
 		Drag("Handle", "BackToMenuButton");
 		Assert.Equal(4, slider.currentSliderValue);
 		Assert.Equal(new Vector2(0, 300), slider.handleUIElement.position);
+		UIButton back = Obj("BackToMenuButton").GetComponent<UIButton>();
+		FocusManager.RequestFocus(back, FocusPriority.UIObject);
+		FocusManager.HandleFocus();
+		Tap("Handle"); // the focus is held elsewhere, so this press starts no drag
+		Input.SetMouse(new Vector2(100, 100), true);
+		Engine.RunFrames(2);
+		Input.SetMouse(new Vector2(100, 150), true);
+		Engine.RunFrames(2);
+		Input.SetMouse(new Vector2(100, 150), false);
+		Engine.RunFrames(2);
+		Assert.Equal(4, slider.currentSliderValue);
 		Assert.Equal(PopupType.IngameMenu, OpenPopup);
 		Tap("BoxCat");
 		Wait(1.2f);

@@ -155,6 +155,8 @@ public class AtmoSoundPlayer : MonoBehaviour
 	// pick+play random spooky sound
 	void PlayRandomSound()
 	{
+		if(randomSounds.Count == 0)
+			return;
 		int i = Random.Range(0, randomSounds.Count);
 		AudioClip randomSound = randomSounds[i];
 		AudioSource.PlayClipAtPoint(randomSound, Camera.main.transform.position, RandomSoundVolume);

@@ -87,8 +87,9 @@ public class FingerForce : MonoBehaviour, IFocusHandler
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(_fingerPos.x, _fingerPos.y, 0));
 
         float distance = 100f;
-        // Raycast must write its out value, so the preset 100 is always replaced.
-        plane.Raycast(ray, out distance);
+        // A ray that misses the ground (above the horizon) leaves the target where it is.
+        if (!plane.Raycast(ray, out distance))
+            return;
 
         targetPos = ray.GetPoint(distance);
         forceTarget.transform.position = targetPos;

@@ -116,8 +116,8 @@ public class TargetFollower : MonoBehaviour
         // in this case we are allowed to enter idle in directly
 		if (nextState == FollowerState.Approaching && IsAtTarget())
         {
-            state = FollowerState.IdleIn;
-            nextState = FollowerState.IdleLoop;
+            state = FollowerState.Approaching;
+            nextState = FollowerState.IdleIn;
             ApplyState();
             return;
         }
@@ -249,9 +249,9 @@ public class TargetFollower : MonoBehaviour
 				targetPos.y = this.transform.position.y;
             }
 			
-			// The factor 30 makes moveSpeed a per-frame step at 30 fps. Speed 0.1 at time scale 1
-			// covers 3 units per second.
-			Vector3 newPos = Vector3.MoveTowards(this.transform.position, targetPos, target.moveSpeed * Time.timeScale * Time.deltaTime * 30.0f);
+			// The factor 30 makes moveSpeed a per-frame step at 30 fps. Speed 0.1 covers 3 units per
+			// second of game time.
+			Vector3 newPos = Vector3.MoveTowards(this.transform.position, targetPos, target.moveSpeed * Time.deltaTime * 30.0f);
 			SetPos(newPos);
 		}		
 	}
@@ -269,13 +269,13 @@ public class TargetFollower : MonoBehaviour
 	
 	/// <summary>
 	/// FollowTarget turns the follower to face the target, then it is placed on the target and
-	/// IdleIn is requested.
+	/// approaching is requested, which at the target goes on to IdleIn.
 	/// </summary>
 	public void TeleportNow()
 	{
 		FollowTarget();
 		SetPos(target.gameObject.transform.position);
-		RequestStateChange(FollowerState.IdleIn);
+		RequestStateChange(FollowerState.Approaching);
 	}
 
 	public bool NeedsNewTarget()

@@ -47,7 +47,7 @@ public class UIBlinking : MonoBehaviour
 		}
 				
 		// Blinking halts while Time.timeScale is 0.
-		accMs += Time.deltaTime * Time.timeScale;
+		accMs += Time.deltaTime;
 		if (accMs > blinkTime)
 		{
 			// Resetting to zero drops any leftover time past blinkTime.

@@ -168,7 +168,7 @@ public class UIButtonSlider : MonoBehaviour, IFocusHandler
 			return;
 		}
 
-		if (hasFocus && lastFingerIndex == _fingerIndex)
+		if (lastFingerIndex == _fingerIndex)
 		{
 			lastFingerIndex = -1;
 		}

@@ -19,11 +19,8 @@ public class UIElement : MonoBehaviour
 
     public void Update()
     {
-        if (this.transform.parent == null)
-        {
-            return;
-        }
-        parent = this.transform.parent.GetComponent<UIElement>();
+        // An element at the top of the scene has no transform parent and is a root as well.
+        parent = this.transform.parent == null ? null : this.transform.parent.GetComponent<UIElement>();
 
         // We will not have a parent-UI-element if we are the root of the tree
         if (parent == null)

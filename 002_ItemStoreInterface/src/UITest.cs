@@ -16,7 +16,7 @@ public class UITest : MonoBehaviour
     public bool show4to3ScreenRect;
 
     private Font font;
-    private static GUIStyle guiStyle = GUIStyle.none;
+    private static GUIStyle guiStyle = new GUIStyle();
 
     protected void Awake()
     {

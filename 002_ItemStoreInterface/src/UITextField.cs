@@ -17,7 +17,7 @@ public class UITextField : MonoBehaviour
     private int count;
     private UIElement uiElement;
 
-	private GUIStyle guiStyle = GUIStyle.none;
+	private GUIStyle guiStyle = new GUIStyle();
     private float scaleFactor;
 	
 	[HideInInspector()]

@@ -268,8 +268,6 @@ namespace UnityEngine
 		public bool wordWrap;
 		public TextAnchor alignment;
 		public GUIStyleState normal = new GUIStyleState();
-
-		public static GUIStyle none { get { return new GUIStyle(); } }
 	}
 
 	/// <summary>Immediate-mode GUI: what is drawn this frame is recorded for the start to print.</summary>
