@@ -13,10 +13,10 @@ public class SaveData : ISaveGame
     public float npcTimeout = 0.0f;
 
     /// <summary>
-    /// Sized 9 to match AnimalType.COUNT, one counter per animal type.
+    /// Sized by AnimalType.COUNT, one counter per animal type.
     /// </summary>
-    public int[] npcMatchedAnimalsCount = new int[9];
-    public int[] npcFailedAnimalsCount = new int[9];
+    public int[] npcMatchedAnimalsCount = new int[(int)AnimalType.COUNT];
+    public int[] npcFailedAnimalsCount = new int[(int)AnimalType.COUNT];
     public int specialNpcId = -1; 
 	public bool npcsEnabled;
 
@@ -132,12 +132,12 @@ public class SaveData : ISaveGame
         if (this.npcMatchedAnimalsCount == null || this.npcMatchedAnimalsCount.Length == 0)
         {
             Debug.Log("savegame migration: npcMatchedAnimalsCount");
-            this.npcMatchedAnimalsCount = new int[9];
+            this.npcMatchedAnimalsCount = new int[(int)AnimalType.COUNT];
         }
         if (this.npcFailedAnimalsCount == null || this.npcFailedAnimalsCount.Length == 0)
         {
 			Debug.Log("savegame migration: npcFailedAnimalsCount");
-            this.npcFailedAnimalsCount = new int[9];
+            this.npcFailedAnimalsCount = new int[(int)AnimalType.COUNT];
         }
         if (this.achievementData == null)
         {
