@@ -155,9 +155,8 @@ public class Inventory : MonoBehaviour {
 	/// </summary>
 	public static DropZone Get2DDropZoneUnderPoint(int _x, int _y) {
 		GUITexture tex = instance.bg.gameObject.GetComponent<GUITexture>();
-		if (tex.HitTest((Vector2)new Vector2(_x, _y))) {
-			DropZone dropZone = instance.transform.GetComponent<DropZone>();
-			return dropZone;
+		if (tex.HitTest(new Vector2(_x, _y))) {
+			return instance.transform.GetComponent<DropZone>();
 		}
 		return null;
 	}

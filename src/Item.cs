@@ -84,8 +84,7 @@ public class Item : MonoBehaviour, IFocusHandler {
 			print("item inited without template and without texture");
 			return;
 		}
-		Texture2D texture = template.icon;
-		gfx.texture = texture;
+		gfx.texture = template.icon;
 		
 		UpdatePosition();
 	}

@@ -305,8 +305,7 @@ public class StrokeMinigame : MonoBehaviour, IFocusHandler
                 cam.UseTempTargetNow();
             }
 
-            CameraControl instance = CameraControl.GetInstance();
-            instance.SetTarget(animal.GetBox().gameObject);
+            CameraControl.GetInstance().SetTarget(animal.GetBox().gameObject);
         }
 
         if (animal != null)
