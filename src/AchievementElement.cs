@@ -26,13 +26,13 @@ public class AchievementElement : MonoBehaviour {
 	{
 		achievement = _a;
 		
-		// Init must run before Popuplate because the name and description ids are set there.
+		// Init must run before Populate because the name and description ids are set there.
 		achievement.Init();
-		Popuplate();
+		Populate();
 	}
 	
 	//setup data
-	public void Popuplate(){
+	public void Populate(){
 		
 		//depending of the state activate/deactivate the ui
 		AchievementState state = achievement.GetStateFromSavegame();
@@ -99,7 +99,7 @@ public class AchievementElement : MonoBehaviour {
 		Game.Save();
 		
 		//simply re-setup everything
-		Popuplate ();
+		Populate ();
 		SoundPlayer.Instance.Play(SoundPlayer.ESound.mb_feedPompejicat);
 	}
 }

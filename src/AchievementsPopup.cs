@@ -21,7 +21,7 @@ public class AchievementsPopup : MonoBehaviour {
 	private float		delta;
 	
 	//display settings
-	private int 		numVisibleChallenges;
+	private int 		numElements;
 	private int			visibleSlots		= 6;
 	
 	//manuall scrolling
@@ -64,7 +64,7 @@ public class AchievementsPopup : MonoBehaviour {
 		
 		//store array
 		buttons = elementCollection.ToArray();
-		numVisibleChallenges	= buttons.Length;
+		numElements	= buttons.Length;
 	}
 
 	protected void OnEnable(){
@@ -101,7 +101,7 @@ public class AchievementsPopup : MonoBehaviour {
 		scrollY				= ((scrollY*smoothness) + diff*(1f-smoothness));
 		
 		//restrict scroll bounds test
-		float containerHeight	= -elementOffset * numVisibleChallenges;
+		float containerHeight	= -elementOffset * numElements;
 		// The upper limit is the content height less half the target screen height.
 		scrollY					= Mathf.Min (containerHeight - (UIScaleManager.GetTargetScreenSize().y/2f), scrollY);
 		// Applied last, so a list shorter than the limit stays at zero.
@@ -124,7 +124,7 @@ public class AchievementsPopup : MonoBehaviour {
 				buttons[slotToShow].gameObject.SetActiveRecursively(true);
 				// Refreshed whenever shown, so a claimed reward updates once it scrolls back into
 				// view.
-				buttons[slotToShow].Popuplate();
+				buttons[slotToShow].Populate();
 			}
 		}
 		

@@ -32,7 +32,7 @@ public class Animal : MonoBehaviour
 		
 		// Assumes SetBox has already run, since box is null until it does. When the door closes
 		// ahead of the animal, it turns back to its previous target.
-		if (box.IsAnimialRunningThroughClosingDoor())
+		if (box.IsAnimalRunningThroughClosingDoor())
 		{
 			follower.target = follower.lastTarget;
 		}

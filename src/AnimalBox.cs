@@ -200,7 +200,7 @@ public class AnimalBox : MonoBehaviour
 		return result;
 	}
 	
-	public bool IsAnimialRunningThroughClosingDoor()
+	public bool IsAnimalRunningThroughClosingDoor()
 	{
 		if (animal == null || door == null)
 		{

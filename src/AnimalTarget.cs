@@ -115,9 +115,9 @@ public class AnimalTarget : TargetObject
 
     bool IsItemTypeAllowed(Item _item)
     {
-        AnimalType boxType      = _item.template.properties.animalType;
+        AnimalType itemType     = _item.template.properties.animalType;
         AnimalType animalType   = box.GetAnimal().props.properties.animalType;
-        return boxType == AnimalType.All || boxType == animalType;
+        return itemType == AnimalType.All || itemType == animalType;
     }
 
     bool IsItemAllowed(Item _item)
@@ -128,8 +128,8 @@ public class AnimalTarget : TargetObject
             return false;
         }
 
-        AnimalTargetType _type = _item.template.targetType;
-        if(_type != this.type)
+        AnimalTargetType itemTargetType = _item.template.targetType;
+        if(itemTargetType != this.type)
         {
             // show error message
             MonoBehaviour.print("targettypes did not match: item:" + _item.template.targetType + " - target:" + this.type);
@@ -137,7 +137,7 @@ public class AnimalTarget : TargetObject
         }
 
         // Disable Clean Item.. displayed and not removed if inventory is full
-        if(_type == AnimalTargetType.Clean && !CanAddDirtBucket(_item))
+        if(itemTargetType == AnimalTargetType.Clean && !CanAddDirtBucket(_item))
         {
             Debug.LogWarning("looks like the inventory is full, so we cannot clean");
             Game.GetMenuController().Notify(LocaManager.GetString("CANNOT_CLEAN_WITH_FULL_INVENTORY"));

@@ -142,12 +142,12 @@ public class Item : MonoBehaviour, IFocusHandler {
 	}
 	
 	private void UpdateText() {
-		UIElement parentElement = gameObject.GetComponent<UIElement>();
-		if (parentElement == null || uitext == null) {
+		UIElement element = gameObject.GetComponent<UIElement>();
+		if (element == null || uitext == null) {
 			return;
 		}
-		parentElement.position.x = screenPos.x;
-		parentElement.position.y = screenPos.y;
+		element.position.x = screenPos.x;
+		element.position.y = screenPos.y;
 	}
 	
 	/// <summary>

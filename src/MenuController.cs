@@ -185,8 +185,8 @@ public class MenuController : MonoBehaviour {
 
 	
 	public static void SetWorldTextsRenderingEnabled(bool _enabled){
-		GameObject original = GameObject.Find ("world_dynamic");
-		UITextField[] textFields = original.GetComponentsInChildren<UITextField>();
+		GameObject worldDynamic = GameObject.Find ("world_dynamic");
+		UITextField[] textFields = worldDynamic.GetComponentsInChildren<UITextField>();
 		for(int i=0; i<textFields.Length; i++){
 			textFields[i].render = _enabled;
 		}

@@ -23,10 +23,10 @@ public class OutdoorArea : MonoBehaviour
             return;
         }
 
-        AnimalType boxType      = _item.template.properties.animalType;
+        AnimalType itemType     = _item.template.properties.animalType;
         AnimalType animalType   = animal.props.properties.animalType;
         // Unlike drops inside a box, AnimalType.All is not accepted here.
-        if(boxType != animalType)
+        if(itemType != animalType)
         {
             OnCannotStartGame(_item, "this animal type cannot be used here");
             return;

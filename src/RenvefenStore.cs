@@ -344,10 +344,10 @@ public class RenvefenStore : MonoBehaviour {
         
         // Example: 5 items at 2 per page gives 2.5, ceil 3, so pages 0 to 2; with no items
         // maxPages is -1.
-        float pagCount = (float)itemStore.AvailableItems.Count / (float)itemsPerPage;
+        float pageCount = (float)itemStore.AvailableItems.Count / (float)itemsPerPage;
         // Page count comes from AvailableItems while buttons are built from the unvalidated
         // product list.
-        int maxPages = (int)(Mathf.Ceil(pagCount) - 1); // "< 0" = no paging!
+        int maxPages = (int)(Mathf.Ceil(pageCount) - 1); // "< 0" = no paging!
         this.page = Mathf.Min(this.page, maxPages);
         
         RemoveButtons();

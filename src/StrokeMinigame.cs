@@ -24,7 +24,7 @@ public class StrokeMinigame : MonoBehaviour, IFocusHandler
 	/// speed.
 	/// </summary>
 	private float[] fingerDeltas = new float[20];
-	private int lastFingerIndex = 0;
+	private int nextDeltaIndex = 0;
     private bool fingerMoved = false;
 	private float strokeDistance = 0;
     private float sensitivity = 20.0f;
@@ -237,10 +237,10 @@ public class StrokeMinigame : MonoBehaviour, IFocusHandler
 
 	private void AddFingerDelta(float _delta)
 	{
-		fingerDeltas[lastFingerIndex] = _delta;
-		lastFingerIndex ++;
-		if (lastFingerIndex >= fingerDeltas.Length) {
-			lastFingerIndex = 0;
+		fingerDeltas[nextDeltaIndex] = _delta;
+		nextDeltaIndex ++;
+		if (nextDeltaIndex >= fingerDeltas.Length) {
+			nextDeltaIndex = 0;
 		}
 	}
 
