@@ -53,16 +53,16 @@ Dirt = 8,
 SpecialFood = 9,
 StrokeBrush = 10,
 }
+/// <summary>
+/// Values are persisted in saves, so existing numbers must not change; COUNT also sizes the
+/// per-type arrays.
+/// </summary>
 public enum AnimalType {
 Hamster = 0,
 GuineaPig = 1,
 Bunny = 2,
 Cat = 3,
 Dog = 4,
-/// <summary>
-/// Values are persisted in saves, so existing numbers must not change; COUNT also sizes the
-/// per-type arrays.
-/// </summary>
 Fawn = 5,
 All = 6,
 None = 7,

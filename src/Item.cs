@@ -22,10 +22,10 @@ public class Item : MonoBehaviour, IFocusHandler {
 	/// </summary>
 	public int slot = -1;
 	
+	private ItemState itemState = ItemState.WorldItem;
 	/// <summary>
 	/// lastItemState holds the state before a drag so a rejected drop can go back to it.
 	/// </summary>
-	private ItemState itemState = ItemState.WorldItem;
 	private ItemState lastItemState = ItemState.WorldItem;
 	
 	private UITextField uitext;

@@ -9,12 +9,12 @@ public enum QuestExecutionType
     OnQuestFinished
 }
 
+/// <summary>
+/// Unity serializes enums by integer value, so keep member order stable.
+/// </summary>
 [Serializable]
 public enum QuestState
 {
-    /// <summary>
-    /// Unity serializes enums by integer value, so keep member order stable.
-    /// </summary>
     None,
     Starting,
     InProgress,

@@ -31,7 +31,6 @@ public class SaveGameList : MonoBehaviour
 
 	public IEnumerator Start () 
 	{
-        // Waits one frame so SaveGameManager is initialized before files are checked.
         yield return null; // wait 1 frame, so SaveGameManager will be initialized
         
         FindEmptySlots();
