@@ -54,8 +54,6 @@ public class FontManager :  MonoBehaviour
             return null;
         }
 
-		FontInstance result = null;
-		
 		FontInstance curFontInstance;
 		
 		// get current locale
@@ -80,7 +78,7 @@ public class FontManager :  MonoBehaviour
 		}
 		
 		// nothing found
-        return result;
+        return null;
     }
 }
 

@@ -95,12 +95,10 @@ public class UIElement : MonoBehaviour
             // Left edge of the visible area, e.g. target width 1024 on a screen whose visible
             // width is 1200 gives -88.
             case UIAlignX.Left:
-                float posX = target.x / 2f - visibleWidth / 2f;
-                position.x = posX;
+                position.x = target.x / 2f - visibleWidth / 2f;
                 break;
             case UIAlignX.Right:
-                float posX2 = target.x / 2f + visibleWidth / 2f;
-                position.x = posX2;
+                position.x = target.x / 2f + visibleWidth / 2f;
                 break;
 
         }
@@ -108,13 +106,11 @@ public class UIElement : MonoBehaviour
         {
             case UIAlignY.Top:
                 // Y grows upward here, so Top uses the upper edge of the visible area.
-                float posY = target.y / 2f + visibleHeight / 2f;
-                position.y = posY;
+                position.y = target.y / 2f + visibleHeight / 2f;
                 break;
 
             case UIAlignY.Bottom:
-                float posY2 = target.y / 2f - visibleHeight / 2f;
-                position.y = posY2;
+                position.y = target.y / 2f - visibleHeight / 2f;
                 break;
         }
 

@@ -69,14 +69,11 @@ public class UIScaleManager : MonoBehaviour
 
     public static Rect ApplyScaleInfo(Rect _rect)
     {
-        Rect pixelInset = new Rect(0, 0, 0, 0)
-        {
-            x = (_rect.x * currentScaleInfo.scale) + currentScaleInfo.origin.x,
-            y = (_rect.y * currentScaleInfo.scale) + currentScaleInfo.origin.y,
-            width = _rect.width * currentScaleInfo.scale,
-            height = _rect.height * currentScaleInfo.scale
-        };
-		return pixelInset;
+        return new Rect(
+            (_rect.x * currentScaleInfo.scale) + currentScaleInfo.origin.x,
+            (_rect.y * currentScaleInfo.scale) + currentScaleInfo.origin.y,
+            _rect.width * currentScaleInfo.scale,
+            _rect.height * currentScaleInfo.scale);
     }
 
     /// <summary>
@@ -84,14 +81,11 @@ public class UIScaleManager : MonoBehaviour
     /// </summary>
     public static Rect ReverseApplyScaleInfo(Rect _rect)
     {
-        Rect pixelInset = new Rect(0, 0, 0, 0)
-        {
-            x = (_rect.x - currentScaleInfo.origin.x) / currentScaleInfo.scale,
-            y = (_rect.y - currentScaleInfo.origin.y) / currentScaleInfo.scale,
-            width = _rect.width / currentScaleInfo.scale,
-            height = _rect.height / currentScaleInfo.scale
-        };
-        return pixelInset;
+        return new Rect(
+            (_rect.x - currentScaleInfo.origin.x) / currentScaleInfo.scale,
+            (_rect.y - currentScaleInfo.origin.y) / currentScaleInfo.scale,
+            _rect.width / currentScaleInfo.scale,
+            _rect.height / currentScaleInfo.scale);
     }
     #endregion
 }

@@ -12,7 +12,7 @@ public class Utils : MonoBehaviour
 	public static string IntToBinaryString(int _num) {
 		string result = string.Empty;
 		for (int c = 31; c >= 0; --c) {
-			result += (_num & (1 << (c & 31))) != 0 ? "1" : "0";
+			result += (_num & (1 << c)) != 0 ? "1" : "0";
 		}
 		return result;
 	}
@@ -20,7 +20,7 @@ public class Utils : MonoBehaviour
 	public static int GetNumberOfSetBits( int _num ) {
 		int count = 0;
 		for (int c = 31; c >= 0; --c) {
-			count += (_num & (1 << (c & 31))) != 0 ? 1 : 0;
+			count += (_num & (1 << c)) != 0 ? 1 : 0;
 		}
 		return count;
 	}

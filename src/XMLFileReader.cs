@@ -13,15 +13,13 @@ public class XMLFileReader : MonoBehaviour
 	public XMLNode GetXMLFromFile(string _fileName)
 	{
 		string fileContent = LoadFile(_fileName);
-		XMLNode rootNode = XMLParser.Parse(fileContent);
-		return rootNode;
+		return XMLParser.Parse(fileContent);
 	}
 	
 	public XMLNode GetXMLFromTextAsset(TextAsset _asset)
 	{
 		string fileContent = _asset.text;
-		XMLNode rootNode = XMLParser.Parse( fileContent );
-		return rootNode;
+		return XMLParser.Parse( fileContent );
 	}
 	
     private string LoadFile(string _fileName)
@@ -32,8 +30,7 @@ public class XMLFileReader : MonoBehaviour
 			MonoBehaviour.print( "warning, asset not found: " + _fileName );
 			return null;
 		}
-		String fileContent = asset.text;
-        return fileContent;
+		return asset.text;
 	}
 	
 }
