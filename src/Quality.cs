@@ -32,14 +32,14 @@ public class Quality : MonoBehaviour {
 
     public void Awake()
     {
-        SetQualityByResolutiuon();
+        SetQualityByResolution();
     }
 
     /// <summary>
     /// Screens wider than 1024 px get level 2, all others level 1. qualitySettings therefore needs
     /// at least three entries.
     /// </summary>
-    void SetQualityByResolutiuon()
+    void SetQualityByResolution()
     {
         if (Screen.width > 1024)
         {

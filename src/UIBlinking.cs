@@ -24,7 +24,7 @@ public class UIBlinking : MonoBehaviour
 	public bool isEnabled = true;
 	
 	/// helper variable holding accumulated seconds/time
-	private float accMs = 0;
+	private float accTime = 0;
 
 	/// <summary>
 	/// OnEnable - toggle active state
@@ -47,11 +47,11 @@ public class UIBlinking : MonoBehaviour
 		}
 				
 		// Blinking halts while Time.timeScale is 0.
-		accMs += Time.deltaTime;
-		if (accMs > blinkTime)
+		accTime += Time.deltaTime;
+		if (accTime > blinkTime)
 		{
 			// Resetting to zero drops any leftover time past blinkTime.
-			accMs = 0;
+			accTime = 0;
 			SetEnabled(!isEnabled);	// invert visibility property
 		}
 	}

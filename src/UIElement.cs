@@ -147,8 +147,8 @@ public class UIElement : MonoBehaviour
 
         if (parent != null)
         {
-            UIElement ret = (UIElement)parent.GetComponent(typeof(UIElement));
-            Vector2 parentPos = GetParentPos(ret);
+            UIElement parentElement = (UIElement)parent.GetComponent(typeof(UIElement));
+            Vector2 parentPos = GetParentPos(parentElement);
             return e.position + e.offset + parentPos;
         }
         return e.position + e.offset;

@@ -85,9 +85,9 @@ public class Utils : MonoBehaviour
 		
 		int IComparer.Compare(object x, object y) {
 			CaseInsensitiveComparer c = new CaseInsensitiveComparer();
-			string string1 = ((UnityEngine.Object)x).name;
-			string string2 = ((UnityEngine.Object)y).name;
-			return ( c.Compare( string1, string2 ) );
+			string nameX = ((UnityEngine.Object)x).name;
+			string nameY = ((UnityEngine.Object)y).name;
+			return ( c.Compare( nameX, nameY ) );
 		}
 	}
 	#endregion
