@@ -125,7 +125,7 @@ public class Quality : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// In the shown code this always reports Android.
+	/// Always reports Android.
 	/// </summary>
 	public static DeviceTypeEnum GetDeviceType()
 	{
